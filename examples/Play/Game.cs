@@ -51,7 +51,7 @@ public static class Game
                 Engine.Step();
                 return null;
             case "type":
-                foreach (char c in command.Substring(command.IndexOf("type") + 5))
+                foreach (char c in string.Join(" ", words.Skip(1)))
                 {
                     TMP_InputField field = Find("PinField")?.GetComponent<TMP_InputField>();
                     if (field != null && field.gameObject.activeSelf)

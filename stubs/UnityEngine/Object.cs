@@ -195,10 +195,10 @@ namespace UnityEngine
             method?.Invoke(b, null);
         }
 
-        static void Each(string message, Func<MonoBehaviour, bool> due)
+        static void Each(string message)
         {
             foreach (MonoBehaviour b in All<MonoBehaviour>())
-                if (b.gameObject.activeInHierarchy && b.enabled && due(b))
+                if (b.started && b.enabled && b.gameObject.activeInHierarchy)
                     Send(b, message);
         }
 
@@ -226,9 +226,9 @@ namespace UnityEngine
                     b.started = true;
                     Send(b, "Start");
                 }
-            Each("FixedUpdate", b => b.started);
-            Each("Update", b => b.started);
-            Each("LateUpdate", b => b.started);
+            Each("FixedUpdate");
+            Each("Update");
+            Each("LateUpdate");
 
             var due = timers.Where(t => t.due <= Time.time + 0.001f).ToList();
             timers.RemoveAll(due.Contains);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine.InputSystem;
 
 // The input actions of the game, as Unity's Input System generates them from its actions asset.
@@ -9,7 +10,7 @@ public class NewControls
 
     public class ActionMap
     {
-        readonly System.Collections.Generic.List<InputAction> actions = new System.Collections.Generic.List<InputAction>();
+        readonly List<InputAction> actions = new List<InputAction>();
 
         protected InputAction Add(params string[] bindings)
         {
