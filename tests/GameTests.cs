@@ -129,7 +129,7 @@ public class GameTests
         Assert.False(Get<Rigidbody>("ContainerLock").isKinematic);
         Run("wait 1.1");
         Assert.Null(Get<Door>("Container"));
-        Assert.InRange(Game.Find("Container").transform.eulerAngles.y, 55, 65);
+        Assert.Equal(60, Game.Find("Container").transform.eulerAngles.y, 1);
     }
 
     [Fact]
@@ -312,5 +312,8 @@ public class GameTests
         Assert.Equal(11.31f, watcher.eulerAngles.x, 1);
         Run("hold d 2");
         Assert.Equal(150, watcher.eulerAngles.y, 1);
+        Game.Find("WatcherAim").transform.position = new Vector3(0, 0, 10);
+        Run("wait 0.04");
+        Assert.Equal(0, watcher.eulerAngles.x, 1);
     }
 }

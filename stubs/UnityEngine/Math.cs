@@ -119,6 +119,7 @@ namespace UnityEngine
         public static float Clamp(float value, float min, float max) => Math.Min(Math.Max(value, min), max);
         public static float Clamp01(float value) => Clamp(value, 0, 1);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
+        public static float DeltaAngle(float current, float target) => ((target - current) % 360 + 540) % 360 - 180;
     }
 
     public static class Random

@@ -21,8 +21,9 @@ public class StalkerCamera : MonoBehaviour
         lookTransform.LookAt(player);
 
         lookVector = lookTransform.eulerAngles;
-        lookVector.x = Mathf.Clamp(lookVector.x, min.x, max.x);
-        lookVector.y = Mathf.Clamp(lookVector.y, min.y, max.y);
+        Vector3 middle = (min + max) / 2;
+        lookVector.x = Mathf.Clamp(middle.x + Mathf.DeltaAngle(middle.x, lookVector.x), min.x, max.x);
+        lookVector.y = Mathf.Clamp(middle.y + Mathf.DeltaAngle(middle.y, lookVector.y), min.y, max.y);
         lookVector.z = Mathf.Clamp(lookVector.z, min.z, max.z);
         
         transform.localRotation = Quaternion.Euler(lookVector);

@@ -10,6 +10,7 @@ public class Door : Interactable
     public float openingTimer = 1f;
 
     bool lerpOpening;
+    Vector3 rightClosedAngles;
 
     public Transform rightDoor;
     public Transform leftDoor;
@@ -44,6 +45,7 @@ public class Door : Interactable
         // Устанавливаем трансформ рут объекта, если не задано
         if(rightDoor == null)
             rightDoor = gameObject.transform;
+        rightClosedAngles = rightDoor.localEulerAngles;
 
         if (LockMode == LOCKMODE.pin)
         {
@@ -191,9 +193,9 @@ public class Door : Interactable
             if(xyz == 'z')
             {
                 rightDoor.localRotation = Quaternion.Euler(
-                 rightDoor.localRotation.x,
-                 rightDoor.localRotation.y,
-                 rightDoor.localRotation.z + Mathf.Lerp(rightDoor.localRotation.z, openAngle, normalizationTimer));
+                 rightClosedAngles.x,
+                 rightClosedAngles.y,
+                 rightClosedAngles.z + Mathf.Lerp(0, openAngle, normalizationTimer));
             if(leftDoor != null)
             
                  leftDoor.localRotation = Quaternion.Euler(
@@ -204,9 +206,9 @@ public class Door : Interactable
             else if(xyz == 'y')
             {
                 rightDoor.localRotation = Quaternion.Euler(
-                    rightDoor.localRotation.x,
-                    rightDoor.localRotation.y + Mathf.Lerp(rightDoor.localRotation.y, openAngle, normalizationTimer),
-                    rightDoor.localRotation.z);
+                    rightClosedAngles.x,
+                    rightClosedAngles.y + Mathf.Lerp(0, openAngle, normalizationTimer),
+                    rightClosedAngles.z);
                 
                 if(leftDoor != null)
                 {
@@ -219,9 +221,9 @@ public class Door : Interactable
             else if(xyz == 'x')
             {
                 rightDoor.localRotation = Quaternion.Euler(
-                    rightDoor.localRotation.x + Mathf.Lerp(rightDoor.localRotation.x, openAngle, normalizationTimer),
-                    rightDoor.localRotation.y,
-                    rightDoor.localRotation.z);
+                    rightClosedAngles.x + Mathf.Lerp(0, openAngle, normalizationTimer),
+                    rightClosedAngles.y,
+                    rightClosedAngles.z);
                 
                 if(leftDoor != null)
                 {
