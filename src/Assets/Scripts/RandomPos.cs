@@ -8,10 +8,10 @@ public class RandomPos : MonoBehaviour
 
     void Start()
     {
-        float randomchiche = Random.Range(1f, 100f);
+        float randomChoice = Random.Range(1f, 100f);
 
         for (int i = 1; i <= spawns.Length; i++){
-            if (randomchiche < i*(100f/spawns.Length)){
+            if (randomChoice < i*(100f/spawns.Length)){
             transform.SetParent(spawns[i-1]);
             transform.position = spawns[i-1].position;
             return;
