@@ -39,7 +39,7 @@ public class CurvePainter : MonoBehaviour
             for (int i = 0; i <= segmentsCount;
                         i++) // Цикл по количеству точек для каждой кривой
             {
-                float time = (float)i / (float)segmentsCount; // Время
+                float time = (float)i / segmentsCount; // Время
                 Vector3 endP = Bezier.GetPoint(Vertices[3 * b].position,
                                         Vertices[3 * b + 1].position,
                                         Vertices[3 * b + 2].position,
